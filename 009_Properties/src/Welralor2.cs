@@ -51,6 +51,9 @@ namespace SelleLin
                 case E_FileFilter.text:
                     strFilter = "text files (*.txt)|*.txt";
                     break;
+                case E_FileFilter.INI:
+                    strFilter = "ini files (*.ini)|*.ini";
+                    break;
             }
             DialogResult drtn;
             if (newFile)
@@ -672,7 +675,8 @@ namespace SelleLin
         {
             all,
             hex,
-            text
+            text,
+            INI
         }
 
     }

@@ -16,18 +16,18 @@ namespace DataGrid_v1
         private void btn1_Click(object sender, EventArgs e)
         {
             clsDMSv3.CalTable ct = new clsDMSv3.CalTable();
-            ct.AddPnt(0, clsUOMv3.E_UOM.E_CM, 0, 10);
-            ct.AddPnt(10, clsUOMv3.E_UOM.E_CM, 0.1, 20);
-            ct.AddPnt(20, clsUOMv3.E_UOM.E_CM, 0.2, 30);
-            ct.AddPnt(30, clsUOMv3.E_UOM.E_CM, 0.3, 40);
-            ct.AddPnt(40, clsUOMv3.E_UOM.E_CM, 0.4, 50);
+            ct.AddPnt(0, clsUOMv3.E_UOM.mm, 0, 10);
+            ct.AddPnt(10, clsUOMv3.E_UOM.mm, 0.1, 20);
+            ct.AddPnt(20, clsUOMv3.E_UOM.mm, 0.2, 30);
+            ct.AddPnt(30, clsUOMv3.E_UOM.mm, 0.3, 40);
+            ct.AddPnt(40, clsUOMv3.E_UOM.mm, 0.4, 50);
 
             ct.Gain = 50;
             ct.descr = "test cal";
             ct.slot = 2;
 
             clsDataGrid_v1 dg1 = new clsDataGrid_v1();
-            dg1.Setup( dgv1 , ct , true , clsUOMv3.E_UOM.E_CM);
+            dg1.Setup( dgv1 , ct , true , clsUOMv3.E_UOM.mm);
 
         }
 
@@ -36,9 +36,9 @@ namespace DataGrid_v1
             clsDMSv3.CalTable ct = new clsDMSv3.CalTable();
             clsDataGrid_v1 dg1 = new clsDataGrid_v1();
 
-            ct = dg1.FromDataTable(dgv1, clsUOMv3.E_UOM.E_CM, 25, 1, "NewCalTest", 16123, 2);
+            ct = dg1.FromDataTable(dgv1, clsUOMv3.E_UOM.mm, 25, 1, "NewCalTest", 16123, 2);
 
-            dg1.Setup( dgv2, ct, false, clsUOMv3.E_UOM.E_CM);
+            dg1.Setup( dgv2, ct, false, clsUOMv3.E_UOM.mm);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace SelleLin
             HWspecLoad(dmsType);
             if (strFWver == "file")
             {
-                if (!clsUtil2.FileDialogRead(clsUtil2.E_FileFilter.hexfiles, ref memfile,"")) return false;
+                if (!clsUtil2.FileDialogRead(clsUtil2.E_FileFilter.hex, out memfile,"")) return false;
             }
             else
             {
@@ -37,7 +37,7 @@ namespace SelleLin
             }
             txt1.AppendText("\r\nSearching for sensor...");
             clsDMSv3.Reboot((clsDMSv3.DMSro.E_HWcode)10, com);
-            if (DMStype == clsDMSv3.E_DMS_HWtype.oMOD || DMStype == clsDMSv3.E_DMS_HWtype.UCM)
+            if (DMStype == clsDMSv3.E_DMS_HWtype.oMod || DMStype == clsDMSv3.E_DMS_HWtype.UCM)
                 return await FWupdate_v2(com, dmsType, strFWver, txt1);
             else
                 return await FWupdate_v1(com, dmsType, strFWver, txt1);

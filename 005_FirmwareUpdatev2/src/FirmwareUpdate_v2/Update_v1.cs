@@ -81,7 +81,7 @@ namespace SelleLin
             Task.Delay(100).Wait();
             com.ClearRx();
 
-            if (!com.SendExpect("", BLprefix, 5000, ComV3.E_SEcheck.Ignored).Result.OK)
+            if (!com.SendExpect("", BLprefix, 5000, ComV3.E_SEcheck.end).Result.OK)
             {
                 DialogResult resp = MessageBox.Show(
                   "Error at auto-reset\n" +

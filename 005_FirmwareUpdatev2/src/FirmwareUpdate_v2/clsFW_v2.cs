@@ -68,7 +68,7 @@ namespace SelleLin
             {"microDMS", clsDMSv3.E_DMS_HWtype.uDMS },
             {"DD", clsDMSv3.E_DMS_HWtype.DD },
             {"bDMS", clsDMSv3.E_DMS_HWtype.BDMS },
-            {"oMod", clsDMSv3.E_DMS_HWtype.oMOD },
+            {"oMod", clsDMSv3.E_DMS_HWtype.oMod },
             {"UCM", clsDMSv3.E_DMS_HWtype.UCM }
         };
 
@@ -176,7 +176,7 @@ namespace SelleLin
                             d.Add(resourceKey.Substring(10).Replace('_', '.'));
                         }
                         break;
-                    case clsDMSv3.E_DMS_HWtype.oMOD:
+                    case clsDMSv3.E_DMS_HWtype.oMod:
                         if (resourceKey.StartsWith("txtfw_rcm_x"))
                         {
                             d.Add(resourceKey.Substring(12).Replace('_', '.'));
@@ -299,7 +299,7 @@ namespace SelleLin
                     BLprefix = "d";
                     BLstart = "D";
                     break;
-                case clsDMSv3.E_DMS_HWtype.oMOD:
+                case clsDMSv3.E_DMS_HWtype.oMod:
                     memimage = new byte[0x4000];
                     pageSize = 128;
                     BLprefix = "";
@@ -309,7 +309,7 @@ namespace SelleLin
                     BLprefix = "";
                     BLstart = "";
                     break;
-                case clsDMSv3.E_DMS_HWtype.Unknown:
+                case clsDMSv3.E_DMS_HWtype.unknown:
                     MessageBox.Show("unknown DMS type called in HWspecCalc");
                     break;
             }
@@ -332,9 +332,9 @@ namespace SelleLin
             {
                 case clsDMSv3.E_DMS_HWtype.DMS:
                 case clsDMSv3.E_DMS_HWtype.DMSF:
-                    if (!com.SendExpect("", "c", 7000, ComV3.E_SEcheck.Ignored).Result.OK)
+                    if (!com.SendExpect("", "c", 7000, ComV3.E_SEcheck.end).Result.OK)
                     {
-                        if (!com.SendExpect("", "c", 7000, ComV3.E_SEcheck.Ignored).Result.OK)
+                        if (!com.SendExpect("", "c", 7000, ComV3.E_SEcheck.end).Result.OK)
                         {
                             MessageBox.Show("serial config not found");
                             com.Close();

@@ -99,7 +99,7 @@ namespace FirmwareUpdate
             }
             if (App.state == App.E_appState.run)
             {
-                btnOpenClose.Xt_state(Tag2.E_procState.err);
+                btnOpenClose.Xt_state(Tag2.E_procState.On);
                 foreach (Control c in App.lstRunOnly) c.Enabled = true;
                 foreach (Control c in App.lstOffOnly) c.Enabled = false;
             }
@@ -154,7 +154,7 @@ namespace FirmwareUpdate
             }
 
             await Task.Delay(10);
-            (Byte[] bA, int cnt) rt = com.Read(nBytes);
+            (byte[] bA, bool rtnOK) rt = com.Read(nBytes, 0);
             string s = Encoding.ASCII.GetString(rt.bA);
 
             s = s.Replace("\n", "\r\n");

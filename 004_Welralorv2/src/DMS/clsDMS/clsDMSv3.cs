@@ -761,7 +761,7 @@ namespace SelleLin
             while (s.Contains("\n\n")) s = s.Replace("\n\n", "\n");
 
 
-            string[] sLines = clsUtil2.SplitLine(s,'\n');
+            string[] sLines = clsUtil2.SplitLine(s, new char[] { '\n' });
             //find the line starting with getCal
             int i = 0; for (i = 0; i < sLines.Length; i++) if (sLines[i].StartsWith("getCal")) break;
 
@@ -816,7 +816,7 @@ namespace SelleLin
             return cal;
         }
 
-        public String CalToString(int calSlot = 0, clsUOMv3.E_UOM uom = clsUOMv3.E_UOM.um, bool tblFmtSS = true)
+        public String CalToString(int calSlot = 0, clsUOMv3.E_UOM uom = clsUOMv3.E_UOM.micron, bool tblFmtSS = true)
         {
             if (CalTables == null) return "";
             if (calSlot > CalTables.Length - 1) return "";
@@ -1294,7 +1294,7 @@ namespace SelleLin
         public bool OpenDMS(ComboBox cmbCom, ComboBox cmbBPS = null, int bps = 0)
         {
 
-            if (Com.openState == ComV3.E_OpenState.open) Com.Close();
+            if (Com.openState == ComV3.E_OpenState.Open) Com.Close();
             ComConnectV3 conn = (ComConnectV3)cmbCom.SelectedItem;
             if (cmbBPS != null) {
                 conn.BPS = ComUtilV3.cmbGetBPS(cmbBPS);
@@ -1317,11 +1317,11 @@ namespace SelleLin
             string strRtn;
             switch (Com.Connect.comType)
             {
-                case ComUtilV3.eComTypes.serial:
+                case ComUtilV3.eComTypes.RS232:
                     strRtn = Com.Connect.ConnectString;
                     if (Ro.serial>0) strRtn = strRtn + " sn:" + Ro.serial.ToString();
                     break;
-                case ComUtilV3.eComTypes.usb:
+                case ComUtilV3.eComTypes.FTDI:
                     strRtn = Com.Connect.ConnectString;
                     break;
                 default:
@@ -1333,7 +1333,7 @@ namespace SelleLin
 
         public async Task<bool> DMSsynchronize(Control control = null, bool ForceInit = false, bool ForceCalLoad = false)
         {
-            if (Com.openState != ComV3.E_OpenState.open)
+            if (Com.openState != ComV3.E_OpenState.Open)
             {
                 target.Clear();
                 System.Windows.Forms.MessageBox.Show("Error: com port is closed");
@@ -1890,7 +1890,7 @@ namespace SelleLin
         }
 
 
-        public enum E_DMS_HWtype : int { DMSv2, DMSFv2, DMSv3, BTmod, D_DCA, RC_DCA, UCM, oMod, unknown }
+        public enum E_DMS_HWtype : int { DMSv2, DMSFv2, DMSv3, BTmod, D_DCA, RC_DCA, UCM, oMod, unknown, DMS, DMSF, uDMS, DD, BDMS }
         public enum E_DMSstate { off, opening, getConfig, setConfig, getCal, setCal, getTarget, streamStart, stream, streamStop, closing, CLIdetect, bpsChange }
     }
 

@@ -34,25 +34,25 @@ namespace DMS_API_v2
             if (tag.ProcessON_OFF())
                 return;
 
-            if (tag.State == Tag2.E_procState.Closing)
+            if (tag.State == Tag2.E_procState.Stop)
             {
                 dms.Com.Close();
-                tag.UpdateUI(Tag2.E_procState.Closed);
+                tag.UpdateUI(Tag2.E_procState.Off);
                 return;
             }
 
-            if (dms.Com.openState ==ComV3.E_OpenState.Opened)
+            if (dms.Com.openState ==ComV3.E_OpenState.Open)
                 dms.Com.Close();
 
             var comConnect = (ComConnectV3)(cmbComPorts.SelectedItem);
             comConnect.BPS= ComUtilV3.cmbGetBPS(cmbBPS);
             if (dms.Com.Open(comConnect) != 0)
             {
-                tag.UpdateUI(Tag2.E_procState.Closed);
+                tag.UpdateUI(Tag2.E_procState.Off);
                 return;
             }
 
-            tag.UpdateUI(Tag2.E_procState.Open);
+            tag.UpdateUI(Tag2.E_procState.On);
             return;
         }
 

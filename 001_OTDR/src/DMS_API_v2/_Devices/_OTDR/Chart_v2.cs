@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using UOM;
 using System.Drawing;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Data;

@@ -10,7 +10,8 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Drawing;
 using FTD2XX_NET;
-using static clsUtil2.clsUtil2;
+using static SelleLin.clsUtil2;
+using Debug = System.Diagnostics.Debug;
 
 namespace SelleLin
 {
@@ -608,7 +609,7 @@ namespace SelleLin
         /// <returns>0 pass, 1 error</returns>
         public int Write(string str)
         {
-            return Write(clsUtil2.clsUtil2.enc.GetBytes(str));
+            return Write(clsUtil2.enc.GetBytes(str));
         }
         /// <summary>
         /// writes a string to the port ending with a '\n'

@@ -1,0 +1,10 @@
+namespace SelleLin
+{
+  public class INIv2
+  {
+    public enum eINI
+    {
+      none
+    }
+  }
+}
