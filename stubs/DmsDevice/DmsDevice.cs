@@ -3,6 +3,7 @@
 // (see stubs/ports.sh). It keeps its own state (config, cal tables, the flashed image, model and
 // serial) and works out every answer from that state and from what it was sent.
 // Options: --hw DMS|DMSF|uDMS|BDMS|DD|oMod|UCM  --dist <target distance in mm>  --serial <n>
+// With --loopback <bps> it is the loopback plug instead: it sends back all it receives at that line speed.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -35,6 +36,7 @@ class DmsDevice
             if (args[i] == "--hw") Hw = args[i + 1];
             if (args[i] == "--dist") Dist = double.Parse(args[i + 1], Inv);
             if (args[i] == "--serial") Config["serial"] = args[i + 1];
+            if (args[i] == "--loopback") { Loopback(int.Parse(args[i + 1], Inv)); return; }
         }
         string hwCode = Hw == "UCM" ? "UCM" : Hw == "oMod" ? "oMod" : Hw.StartsWith("u") ? "muDMS" : "DMS";
         foreach (var kv in new[] { "gain 50", "gain2 50", "calTable 1", "calTable2 1", "Tformat 1", "TformatDef 1", "uom mm",
@@ -49,6 +51,18 @@ class DmsDevice
         Cals[3] = MakeCal("far 10-120mm", 40, 10, 120);
         Cals[4] = MakeCal("slot four", 60, 0, 50);
         try { Cli(); } catch (IOException) { }
+    }
+
+    static void Loopback(int bps)
+    {
+        byte[] buf = new byte[64];
+        int n;
+        while ((n = In.Read(buf, 0, buf.Length)) > 0)
+        {
+            Out.Write(buf, 0, n);
+            Out.Flush();
+            Thread.Sleep(n * 10000 / bps);
+        }
     }
 
     static Cal MakeCal(string descr, int gain, double d0, double d1)

@@ -13,24 +13,39 @@ namespace SelleLin.Tests
 {
     static class UI
     {
-        // runs work on an STA thread with a WinForms message loop, as a program does
+        static SynchronizationContext context;
+        public static int ExitCalls;
+
+        // runs work on one STA thread with a WinForms message loop, as a program does
         public static void Run(Func<Task> work, int timeoutMs = 120000)
         {
-            Exception err = null;
-            var t = new Thread(() =>
+            if (context == null)
             {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                SynchronizationContext.Current.Post(async _ =>
+                var ready = new ManualResetEventSlim();
+                var thread = new Thread(() =>
                 {
-                    try { await work(); }
-                    catch (Exception e) { err = e; }
-                    finally { Application.ExitThread(); }
-                }, null);
-                Application.Run();
-            });
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-            if (!t.Join(timeoutMs)) throw new TimeoutException("UI work did not finish");
+                    context = new WindowsFormsSynchronizationContext();
+                    SynchronizationContext.SetSynchronizationContext(context);
+                    // a program's Application.Exit closes its forms but leaves this loop running
+                    var keeper = new Form { ShowInTaskbar = false, StartPosition = FormStartPosition.Manual, Location = new System.Drawing.Point(-2000, -2000) };
+                    keeper.FormClosing += (s, e) => { ExitCalls++; e.Cancel = true; };
+                    keeper.Show();
+                    ready.Set();
+                    Application.Run();
+                }) { IsBackground = true };
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                ready.Wait();
+            }
+            Exception err = null;
+            var done = new ManualResetEventSlim();
+            context.Post(async _ =>
+            {
+                try { await work(); }
+                catch (Exception e) { err = e; }
+                finally { done.Set(); }
+            }, null);
+            if (!done.Wait(timeoutMs)) throw new TimeoutException("UI work did not finish");
             if (err != null) throw new Exception("UI work failed", err);
         }
 
@@ -62,10 +77,10 @@ namespace SelleLin.Tests
             Name = "/dev/ttyUSB" + Interlocked.Increment(ref next);
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "SelleLin.sln"))) dir = Path.GetDirectoryName(dir);
-            string exec = loopback ? "cat" : "mono " + Path.Combine(dir, "stubs/DmsDevice/bin/Debug/net48/DmsDevice.exe") + " " + deviceArgs;
+            string exec = "mono " + Path.Combine(dir, "stubs/DmsDevice/bin/Debug/net48/DmsDevice.exe") + " " + (loopback ? "--loopback 57600" : deviceArgs);
             socat = Process.Start(new ProcessStartInfo("socat", $"pty,link={Name},raw,echo=0 \"EXEC:{exec}\"") { UseShellExecute = false });
             for (int i = 0; i < 100 && !File.Exists(Name); i++) Thread.Sleep(50);
-            Thread.Sleep(loopback ? 100 : 1500);
+            Thread.Sleep(1500);
         }
 
         public ComConnectV3 Connect => new ComConnectV3 { Name = "COM: " + Name, ShortName = Name, ConnectString = Name };

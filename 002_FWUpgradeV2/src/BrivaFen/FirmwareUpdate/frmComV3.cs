@@ -76,7 +76,7 @@ namespace FirmwareUpdate
                         break;
                     case App.E_appState.stop:
                         res = await State_stop();
-                        if (res) MessageBox.Show("Command exit error");
+                        if (!res) MessageBox.Show("Command exit error");
                         App.state = App.E_appState.standby;
                         break;
                     case App.E_appState.exit:
@@ -115,7 +115,7 @@ namespace FirmwareUpdate
         {
             lblState.Text = "standby";
             await Task.Delay(100);
-            if (btnOpenClose.Xt_IsStart()) App.state = App.E_appState.start;
+            if (btnOpenClose.Xt_IsCall()) App.state = App.E_appState.start;
             return true;
         }
         private async Task<bool> State_stop()
