@@ -49,6 +49,23 @@ namespace SelleLin.Tests
             if (err != null) throw new Exception("UI work failed", err);
         }
 
+        // closes the next message box from the UI loop and gives its text
+        public static Func<string> CloseNextBox()
+        {
+            string text = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("MessageBox"));
+                if (box == null) return;
+                timer.Stop();
+                text = (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
+                box.Close();
+            };
+            timer.Start();
+            return () => text;
+        }
+
         public static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
@@ -87,7 +104,7 @@ namespace SelleLin.Tests
 
         public void Dispose()
         {
-            try { socat.Kill(); socat.WaitForExit(2000); } catch (Exception) { }
+            try { socat.Kill(); socat.WaitForExit(2000); File.Delete(Name); } catch (Exception) { }
         }
     }
 }

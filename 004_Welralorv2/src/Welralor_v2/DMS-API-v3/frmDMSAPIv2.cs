@@ -31,6 +31,7 @@ namespace DMS_API_v2
         private void btnOpen_Click(object sender, EventArgs e)
         {
             Tag2 tag = Tag2.GetTagX(btnOpen);
+            btnOpen.Click -= tag.btn_Clicked;
             if (tag.ProcessON_OFF())
                 return;
 
@@ -59,10 +60,10 @@ namespace DMS_API_v2
         private async void btnTest1_Click(object sender, EventArgs e)
         {
 
-            var result = dms.reset();
+            var result = await dms.reset();
             txt1.AppendText("\r\nreset " + result.ToString());
 
-            result = dms.GetConfig();
+            result = await dms.GetConfig();
             txt1.AppendText("\r\ngetConfig " + result.ToString());
             txt1.AppendText("\r\ngain " + dms.Rd.gain.ToString());
             txt1.AppendText("\r\nserial " + dms.Ro.serial.ToString());
@@ -71,7 +72,7 @@ namespace DMS_API_v2
 
             await dms.SetConfig();
 
-            result = dms.GetConfig();
+            result = await dms.GetConfig();
             txt1.AppendText("\r\ngetConfig " + result.ToString());
 
             bool result2=await dms.GetCals(null);
