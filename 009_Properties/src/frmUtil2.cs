@@ -63,6 +63,7 @@ namespace Util2
             float f1 = qc.PacketSingle(bA, 0);
             int u16 = qc.PacketUint16(bB, 0);
             uint u24 = qc.PacketUint24(bC, 0);
+            txt1.Text = "f1=" + f1.ToString() + " u16=" + u16.ToString() + " u24=" + u24.ToString();
 
         }
 
@@ -75,7 +76,9 @@ namespace Util2
 
         private void btnFileTestTxt_Click(object sender, EventArgs e)
         {
-
+            string str;
+            bool rtn = clsUtil2.FileDialogRead(clsUtil2.E_FileFilter.text, out str);
+            MessageBox.Show("file length:" + str.Length.ToString());
         }
 
         private void InitializeComponent()

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -52,18 +53,26 @@ namespace SelleLin.Tests
         // closes the next message box from the UI loop and gives its text
         public static Func<string> CloseNextBox()
         {
-            string text = null;
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            var texts = CloseDialogs(1);
+            return () => texts.FirstOrDefault();
+        }
+
+        // closes the next n modal windows (message boxes, file dialogs: cancelled) and keeps the boxes' texts
+        public static System.Collections.Generic.List<string> CloseDialogs(int n)
+        {
+            var texts = new System.Collections.Generic.List<string>();
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("MessageBox"));
-                if (box == null) return;
-                timer.Stop();
-                text = (string)box.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
-                box.Close();
+                Form dlg = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                if (dlg == null) return;
+                FieldInfo text = dlg.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (text != null) texts.Add((string)text.GetValue(dlg));
+                dlg.Close();
+                if (--n == 0) timer.Stop();
             };
             timer.Start();
-            return () => text;
+            return texts;
         }
 
         public static T Find<T>(Control parent, string name) where T : Control
