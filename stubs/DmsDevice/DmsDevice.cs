@@ -132,7 +132,7 @@ class DmsDevice
         while (true)
         {
             string line = ReadLine();
-            if (calIn != null) { CalPoint(line); continue; }
+            if (calIn != null && !line.Contains("/")) { CalPoint(line); continue; }
             int slash = line.IndexOf('/');
             if (slash < 0) continue;
             List<string> a = Split(line.Substring(slash + 1));

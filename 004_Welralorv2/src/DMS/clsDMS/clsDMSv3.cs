@@ -433,7 +433,7 @@ namespace SelleLin
                 for (; i >= 0; i--)
                     if (cp2[i].signal <= t_Signal) break;
 
-                t.near.UOM = clsUOMv3.E_UOM.mm;
+                t.near.UOM = clsUOMv3.E_UOM.micron;
                 t.near.scalar = (cp2[i].Distance.ToDbl() + ((t_Signal - cp2[i].signal) * (cp2[i + 1].Distance - cp2[i].Distance).ToDbl() / (cp2[i + 1].signal - cp2[i].signal)));
                 
                 double calSnr = cp2[i].snr + (t_Signal - cp2[i].signal) * (cp2[i + 1].snr - cp2[i].snr) / (cp2[i + 1].signal - cp2[i].signal);
@@ -456,7 +456,7 @@ namespace SelleLin
                 {
                     int i = cp2.Length - 2;
                     for (; i >= 1; i--) if (cp2[i].signal >= ratio) break;
-                    if (cp2[i].signal > cp2[i + 1].signal) t.far.UOM = clsUOMv3.E_UOM.mm;
+                    if (cp2[i].signal > cp2[i + 1].signal) t.far.UOM = clsUOMv3.E_UOM.micron;
                     t.far.scalar = (cp2[i].Distance.ToDbl() + ((ratio - cp2[i].signal) * (cp2[i + 1].Distance - cp2[i].Distance).ToDbl() / (cp2[i + 1].signal - cp2[i].signal)));
                 }
 
@@ -466,7 +466,7 @@ namespace SelleLin
                     int i = 0;
                     for (; i <= cp2.Length - 2; i++) if (cp2[i].signal >= ratio) break;
                     if (i > 0) i--;
-                    if (cp2[i].signal < cp2[i + 1].signal) t.near.UOM = clsUOMv3.E_UOM.mm;
+                    if (cp2[i].signal < cp2[i + 1].signal) t.near.UOM = clsUOMv3.E_UOM.micron;
                     t.near.scalar = (cp2[i].Distance.ToDbl() + ((ratio - cp2[i].signal) * (cp2[i + 1].Distance - cp2[i].Distance).ToDbl() / (cp2[i + 1].signal - cp2[i].signal)));
 
                 }
@@ -845,7 +845,7 @@ namespace SelleLin
                 strRtn = strRtn + string.Format(" channel {0}", cal.channel);
                 if (!cal.ValidData(Ro.calTableMax, false)) { strRtn = strRtn + " pntCnt 0 points \"\"\r\n"; continue; }
                 strRtn = strRtn + " descr \"" + cal.descr + "\"";
-                strRtn = strRtn + string.Format(" calGain {0}", cal.Gain);
+                strRtn = strRtn + string.Format(" gain {0}", cal.Gain);
                 if (cal.RCgain >=0) strRtn = strRtn + string.Format(" RCgain {0}", cal.RCgain);
                 strRtn = strRtn + " uom " + clsUOMv3.UOMenumStr(uom);
                 strRtn = strRtn + string.Format(" pntCnt {0}", cal.Pnts.Length);
@@ -1214,6 +1214,7 @@ namespace SelleLin
             }
             else
             {
+                Com.WriteLn(strSet.ToString());
                 for (int cnt = 0; cnt < CalNew.Pnts.Length; cnt++)
                 {
                     control.Text = cStr + "sending pts..." + cnt.ToString();
@@ -1224,7 +1225,7 @@ namespace SelleLin
                     if (cli.strCliA[1] != "point") return false;
                     strSet.Clear();
 
-                    strSet.Append(string.Format("{0} {1:0.######} {2}", CalNew.Pnts[cnt].Distance.ToDbl().ToString("0.######"), CalNew.Pnts[cnt].signal.ToString("0.######"), CalNew.Pnts[cnt].snr.ToString()));
+                    strSet.Append(string.Format("{0} {1:0.######} {2}", CalNew.Pnts[cnt].Distance.scalar.ToString("0.######"), CalNew.Pnts[cnt].signal.ToString("0.######"), CalNew.Pnts[cnt].snr.ToString()));
                     Com.WriteLn(strSet.ToString());
                 }
                 cli = await writeCLI("");
