@@ -7,7 +7,8 @@ using SelleLin;
 
 namespace SelleLinExample
 {
-    // The library as a caller uses it, against a sensor on the port given (default /dev/ttyUSB0).
+    // The library as a caller uses it, against a DMS sensor on the port given (default /dev/ttyUSB0)
+    // and, for the firmware update of a UCM, a UCM sensor on the second port given.
     static class Program
     {
         [STAThread]
@@ -18,14 +19,14 @@ namespace SelleLinExample
             SynchronizationContext.SetSynchronizationContext(context);
             context.Post(async _ =>
             {
-                try { await Run(args.Length > 0 ? args[0] : "/dev/ttyUSB0"); }
+                try { await Run(args.Length > 0 ? args[0] : "/dev/ttyUSB0", args.Length > 1 ? args[1] : null); }
                 catch (Exception e) { Console.WriteLine(e); }
                 Application.ExitThread();
             }, null);
             Application.Run();
         }
 
-        static async Task Run(string port)
+        static async Task Run(string port, string ucmPort)
         {
             var dms = new clsDMSv3();
             dms.Com = new ComV3(new ComConnectV3 { Name = "COM: " + port, ShortName = port, ConnectString = port });
@@ -56,6 +57,43 @@ namespace SelleLinExample
             Console.WriteLine("BPSchange " + bps + ": " + await dms.BPSchange(bps) + ", port at " + dms.Com.Connect.BPS);
             Console.WriteLine("ping " + await dms.ping());
             dms.Com.Close();
+
+            await Firmware(port, ucmPort);
+        }
+
+        // firmware: FullUpdate as a form drives it, then a UCM through the v2 protocol
+        static async Task Firmware(string port, string ucmPort)
+        {
+            var form = new Form();
+            ComboBox cmbPort = new ComboBox(), cmbType = new ComboBox(), cmbFWver = new ComboBox(), cmbCable = new ComboBox();
+            cmbCable.Items.AddRange(new object[] { "as is", "RC", "D" });
+            var txtSerial = new TextBox { Text = "4321" };
+            var txt1 = new TextBox { Multiline = true };
+            form.Controls.AddRange(new Control[] { cmbPort, cmbType, cmbFWver, cmbCable, txtSerial, txt1 });
+            form.Show();
+            ComUtilV3.AddCmbBox(cmbPort);
+            await ComUtilV3.FindComsAsync();
+            cmbPort.SelectedItem = cmbPort.Items.Cast<ComConnectV3>().First(c => c.ShortName == port);
+            clsFW_v2.SetFWcontrols(cmbType, cmbFWver, cmbCable);
+            cmbType.SelectedValue = clsDMSv3.E_DMS_HWtype.DMS;
+            cmbCable.SelectedIndex = 1;
+            Console.WriteLine("FullUpdate " + cmbFWver.SelectedItem + ": " + await clsFW_v2.FullUpdate(cmbPort, txt1, cmbType, cmbFWver, cmbCable, txtSerial));
+            Console.WriteLine(txt1.Text);
+            var dms = new clsDMSv3();
+            dms.Com = new ComV3((ComConnectV3)cmbPort.SelectedItem);
+            dms.Com.Open();
+            Console.WriteLine("getConfig " + await dms.GetConfig() + ": serial " + dms.Ro.serial + " RCDcode " + dms.Ro.RCDcode);
+            dms.Com.Close();
+
+            if (ucmPort == null) return;
+            var ucm = new ComV3(new ComConnectV3 { ConnectString = ucmPort });
+            Console.WriteLine("UCM update: " + await new clsFW_v2().StartFWupdate(ucm, clsDMSv3.E_DMS_HWtype.UCM, "2.0.0", txt1));
+            Console.WriteLine(txt1.Text);
+            ucm.Open();
+            ucm.WriteLn("/idn");
+            Console.WriteLine(await ucm.ReadLn());
+            ucm.Close();
+            form.Close();
         }
 
         static void Print(clsDMSv3.Target t)

@@ -156,7 +156,8 @@ class DmsDevice
         {
             case "idn":
             case "idn?":
-                Answer("idn", "HWcode", Config["HWcode"], "serial", Config["serial"], "fwVer", Config["fwVer"]);
+                Answer("idn", "HWcode", Config["HWcode"], "serial", Config["serial"], "fwVer", Config["fwVer"],
+                    "fwPages", Image.Count, "fwSum", Image.Values.Sum(p => p.Sum(b => (long)b)));
                 break;
             case "getConfig":
                 Answer("getConfig", Config.SelectMany(p => new object[] { p.Key, p.Value }).ToArray());

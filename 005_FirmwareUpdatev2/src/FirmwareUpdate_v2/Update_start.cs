@@ -26,7 +26,7 @@ namespace SelleLin
                 return false;
             }
 
-            HexToImage(memfile.Trim());
+            if (HexToImage(memfile.Trim()) == 0) return false;
             txt1.Text = "page count:" + pagedatalist.Count.ToString();
 
             if (com.Open(0) != 0)

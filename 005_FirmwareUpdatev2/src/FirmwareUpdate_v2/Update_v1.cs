@@ -81,7 +81,7 @@ namespace SelleLin
             Task.Delay(100).Wait();
             com.ClearRx();
 
-            if (!com.SendExpect("", BLprefix, 5000, ComV3.E_SEcheck.end).Result.OK)
+            if (!(await com.SendExpect("", BLprefix, 5000, ComV3.E_SEcheck.end)).OK)
             {
                 DialogResult resp = MessageBox.Show(
                   "Error at auto-reset\n" +
@@ -94,7 +94,7 @@ namespace SelleLin
                     return false;
                 }
                 txt1.AppendText("\r\nWaiting for manual power reset...");
-                if (!com.SendExpect("", BLprefix, 9000).Result.OK)
+                if (!(await com.SendExpect("", BLprefix, 9000)).OK)
                 {
                     MessageBox.Show("Sensor not found\r\nCheck connection and power");
                     com.Close();

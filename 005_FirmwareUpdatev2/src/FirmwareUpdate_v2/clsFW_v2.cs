@@ -332,9 +332,9 @@ namespace SelleLin
             {
                 case clsDMSv3.E_DMS_HWtype.DMS:
                 case clsDMSv3.E_DMS_HWtype.DMSF:
-                    if (!com.SendExpect("", "c", 7000, ComV3.E_SEcheck.end).Result.OK)
+                    if (!(await com.SendExpect("", "c", 7000, ComV3.E_SEcheck.end)).OK)
                     {
-                        if (!com.SendExpect("", "c", 7000, ComV3.E_SEcheck.end).Result.OK)
+                        if (!(await com.SendExpect("", "c", 7000, ComV3.E_SEcheck.end)).OK)
                         {
                             MessageBox.Show("serial config not found");
                             com.Close();
@@ -342,7 +342,7 @@ namespace SelleLin
                         }
                     }
 
-                    if (!com.SendExpect("c", "Entering configuration mode(model+", 5000).Result.OK)
+                    if (!(await com.SendExpect("c", "Entering configuration mode(model+", 5000)).OK)
                     {
                         MessageBox.Show("Firmware upload complete but serial config not found-stage 2");
                         com.Close();
@@ -385,7 +385,7 @@ namespace SelleLin
 
                     string configOut = RCDflag + serial.ToString();
                     string configPrefix = RCDflag + ":" + serial.ToString().PadLeft(5) + ":";
-                    if (!com.SendExpect(configOut + "\n", configPrefix).Result.OK)
+                    if (!(await com.SendExpect(configOut + "\n", configPrefix)).OK)
                     {
                         MessageBox.Show("config confirm failed");
                         com.Close();
@@ -395,7 +395,7 @@ namespace SelleLin
                     txtStatus.AppendText("\r\nupdate=" + configPrefix);
 
 
-                    if (!com.SendExpect("s\n", "save:").Result.OK)
+                    if (!(await com.SendExpect("s\n", "save:")).OK)
                     {
                         MessageBox.Show("config confirm failed stage 2");
                         com.Close();
@@ -422,7 +422,7 @@ namespace SelleLin
             ComboBox cmbType, ComboBox cmbFWver, ComboBox cmbCable, TextBox txtSerial)
         {
             ushort ser;
-            if (!UInt16.TryParse(txtSerial.Text, out ser)) clsUtil2.bRtn("Enter valid serial numer", false);
+            if (!UInt16.TryParse(txtSerial.Text, out ser)) return clsUtil2.bRtn("Enter valid serial numer", false);
             clsFW_v2 fw = new clsFW_v2();
             ComV3 com = new ComV3(cmbPort);
             clsDMSv3.E_DMS_HWtype type = (clsDMSv3.E_DMS_HWtype)cmbType.SelectedValue;
@@ -433,6 +433,7 @@ namespace SelleLin
             string strCable = "";
             if (cmbCable.SelectedIndex == 1) strCable = "r";
             if (cmbCable.SelectedIndex == 2) strCable = "d";
+            if (!await fw.ConfigUpdate(com, txt1, type, strCable, ser)) return false;
 
             txt1.AppendText("\r\nFinished");
             return true;
