@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using System.Windows.Forms.DataVisualization.Charting;
 using SelleLin;
 
 namespace SelleLinExample
@@ -58,7 +60,67 @@ namespace SelleLinExample
             Console.WriteLine("ping " + await dms.ping());
             dms.Com.Close();
 
+            await Charts(dms.CalTables[0]);
+            PropertyChanges();
             await Firmware(port, ucmPort);
+        }
+
+        // clsChart_v2 on a form's Chart: a cal from the sensor, zoom, markers, lin-marker menu
+        static async Task Charts(clsDMSv3.CalTable cal)
+        {
+            var form = new Form { Text = "clsChart_v2", Width = 640, Height = 480 };
+            var chart = new Chart { Dock = DockStyle.Fill };
+            chart.ChartAreas.Add(new ChartArea("ChartArea1"));
+            Label lblMouse = new Label { Dock = DockStyle.Bottom }, lblNear = new Label { Dock = DockStyle.Top };
+            TextBox txtGain = new TextBox(), txtRCgain = new TextBox(), txtSlot = new TextBox(), txtDescr = new TextBox();
+            form.Controls.AddRange(new Control[] { chart, lblMouse, lblNear });
+            form.Show();
+            var cc = new clsChart_v2(chart, lblMouse, clsChart_v2.E_ContextMenu.calScan) { NearLinStart = lblNear };
+
+            cc.DisplayCal(clsUOMv3.E_UOM.mm, cal, chart, txtGain, txtRCgain, txtSlot, txtDescr);
+            Console.WriteLine("DisplayCal " + txtSlot.Text + " \"" + txtDescr.Text + "\" gain " + txtGain.Text + " RCgain " + txtRCgain.Text + ": " +
+                string.Join(", ", chart.Series.Select(s => s.Name + " " + string.Join(" ", s.Points.Select(p => p.XValue + "/" + p.YValues[0])))));
+            clsChart_v2.MinMaxPtsRtn mm = cc.MinMaxPts();
+            Console.WriteLine("MinMaxPts X " + mm.Xmin + ".." + mm.Xmax + " Y " + mm.Ymin + ".." + mm.Ymax);
+            cc.AxisRange(mm.Xmin, mm.Xmax, 0, mm.Ymax);
+
+            // the user moves the mouse to the middle of the chart and turns the wheel
+            Raise(chart, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, chart.Width / 2, chart.Height / 2, 0));
+            Raise(chart, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, chart.Width / 2, chart.Height / 2, 240));
+            Axis x = chart.ChartAreas[0].AxisX;
+            Console.WriteLine(lblMouse.Text + ", zoomed " + x.ScaleView.IsZoomed + " X " + x.ScaleView.Position + ".." + (x.ScaleView.Position + x.ScaleView.Size));
+            chart.ContextMenu.MenuItems[0].PerformClick();
+            Console.WriteLine("Near Start " + lblNear.Text);
+            await Task.Delay(1500); // the window, zoomed
+            cc.ZoomFull();
+            Console.WriteLine("ZoomFull: zoomed " + x.ScaleView.IsZoomed);
+            Console.WriteLine("CirclePnt Signal 2 " + cc.CirclePnt("Signal", 2, true) + " (marker " + chart.Series["Signal"].Points[2].MarkerSize + "), index 9 " + cc.CirclePnt("Signal", 9, true));
+            Console.WriteLine("DelSeries SNR " + cc.DelSeries("SNR") + ", series left " + chart.Series.Count);
+
+            var dt = new clsDMSv3.clsDTUOM();
+            dt.ToDataTable(clsUOMv3.E_UOM.micron, cal);
+            cc.DisplayCal(dt, chart, txtGain);
+            mm = cc.MinMaxPts();
+            cc.AxisRange(mm.Xmin, mm.Xmax, 0, 5);
+            Console.WriteLine("DisplayCal clsDTUOM: " + string.Join(", ", chart.Series.Select(s => s.Name + " " + string.Join(" ", s.Points.Select(p => p.XValue + "/" + p.YValues[0])))));
+            await Task.Delay(1500); // the window, full
+            form.Close();
+        }
+
+        static void Raise(Control c, string method, MouseEventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
+        }
+
+        static void PropertyChanges()
+        {
+            var test = new RCsigProc.clsInotifyTest();
+            test.PropertyChanged += (s, e) => Console.WriteLine("PropertyChanged " + e.PropertyName);
+            test.strTest = "a";
+            test.clrTest = System.Drawing.Color.Red;
+            test.strTest = "a";
+            test.clrTest = System.Drawing.Color.Red;
+            Console.WriteLine("same values set again: no event");
         }
 
         // firmware: FullUpdate as a form drives it, then a UCM through the v2 protocol
