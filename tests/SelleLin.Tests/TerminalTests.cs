@@ -11,12 +11,27 @@ namespace SelleLin.Tests
     public class TerminalTests
     {
         // the terminal's app loop ends the program when its state is exit
-        public static async Task Exit()
+        static async Task Exit()
         {
             int calls = UI.ExitCalls;
             FieldInfo state = typeof(frmComV3).GetNestedType("App", BindingFlags.NonPublic).GetField("state");
             state.SetValue(null, Enum.Parse(state.FieldType, "exit"));
             await UI.Until(() => UI.ExitCalls > calls);
+        }
+
+        // the terminal as Program builds it, its scanned port picked and opened with the button
+        static async Task<frmComV3> OpenTerminal(Port port)
+        {
+            ComUtilV3.g_cmbBox.Clear();
+            var frm = new frmComV3();
+            frm.Show();
+            var cmb = UI.Find<ComboBox>(frm, "cmbComPorts_off");
+            await UI.Until(() => !ComUtilV3.ScanInProgress && cmb.Items.Count > 0);
+            cmb.SelectedItem = cmb.Items.Cast<ComConnectV3>().Single(c => c.ShortName == port.Name);
+            var open = UI.Find<Button>(frm, "btnOpenClose");
+            open.PerformClick();
+            await UI.Until(() => open.Xt_IsON());
+            return frm;
         }
 
         static ComConnectV3 Scanned(Port port)
@@ -48,15 +63,8 @@ namespace SelleLin.Tests
             using (var port = new Port())
                 UI.Run(async () =>
                 {
-                    ComUtilV3.g_cmbBox.Clear();
-                    var frm = new frmComV3();
-                    frm.Show();
-                    var cmb = UI.Find<ComboBox>(frm, "cmbComPorts_off");
-                    await UI.Until(() => !ComUtilV3.ScanInProgress && cmb.Items.Count > 0);
-                    cmb.SelectedItem = cmb.Items.Cast<ComConnectV3>().Single(c => c.ShortName == port.Name);
+                    var frm = await OpenTerminal(port);
                     var btn = UI.Find<Button>(frm, "btnOpenClose");
-                    btn.PerformClick();
-                    await UI.Until(() => btn.Xt_IsON());
 
                     var tx = UI.Find<TextBox>(frm, "txtTX_0");
                     typeof(frmComV3).GetMethod("SendText", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { tx, EventArgs.Empty });
@@ -68,10 +76,43 @@ namespace SelleLin.Tests
                     btn.PerformClick();
                     await UI.Until(() => btn.Xt_IsOff());
                     Assert.StartsWith("standby", UI.Find<Label>(frm, "lblState").Text);
-                    await TerminalTests.Exit();
+                    await Exit();
                 });
         }
 
+        [Fact]
+        public void BinTestsOverLoopbackCountNoErrors()
+        {
+            using (var port = new Port(loopback: true))
+                UI.Run(async () =>
+                {
+                    var frm = await OpenTerminal(port);
+                    var open = UI.Find<Button>(frm, "btnOpenClose");
+
+                    UI.Find<TextBox>(frm, "txtBin0").Text = "65";
+                    UI.Find<Button>(frm, "btnSendBin0").PerformClick();
+                    var term = UI.Find<TextBox>(frm, "txtTerminal");
+                    var hex = UI.Find<TextBox>(frm, "txtTermHex");
+                    await UI.Until(() => hex.Text == "65 ");
+
+                    var tabs = UI.Find<TabControl>(frm, "tabTX");
+                    tabs.SelectedTab = tabs.TabPages["Util"];
+                    var rx = UI.Find<Button>(frm, "btnBinTestRX_run");
+                    var tx = UI.Find<Button>(frm, "btnBinTestTX_run");
+                    rx.PerformClick();
+                    tx.PerformClick();
+                    Assert.True(tx.Xt_IsON());
+                    await UI.Until(() => term.Text.Contains("char total:100"), 60000);
+                    Assert.Equal("Press to end test", rx.Text); // no error counted
+                    tx.PerformClick();
+                    rx.PerformClick();
+                    await UI.Until(() => tx.Xt_IsOff() && rx.Xt_IsOff());
+
+                    open.PerformClick();
+                    await UI.Until(() => open.Xt_IsOff());
+                    await Exit();
+                });
+        }
         [Fact]
         public void CirBufWrapsAndKeepsTwoQueues()
         {
