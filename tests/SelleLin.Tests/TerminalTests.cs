@@ -75,7 +75,25 @@ namespace SelleLin.Tests
 
                     btn.PerformClick();
                     await UI.Until(() => btn.Xt_IsOff());
-                    Assert.StartsWith("standby", UI.Find<Label>(frm, "lblState").Text);
+                    var state = UI.Find<Label>(frm, "lblState");
+                    Assert.StartsWith("standby", state.Text);
+
+                    // a speed the pseudo-terminal refuses: the failed open goes back to standby
+                    var bps = UI.Find<ComboBox>(frm, "cmbBPS_off");
+                    bps.SelectedItem = 62500;
+                    var box = UI.CloseNextBox();
+                    btn.PerformClick();
+                    await UI.Until(() => box() == "Open Failed");
+                    await UI.Until(() => btn.Xt_IsOff() && state.Text.StartsWith("standby"));
+                    Assert.True(bps.Enabled);
+                    Assert.False(UI.Find<Button>(frm, "btnBinTestTX_run").Enabled);
+
+                    bps.SelectedItem = 57600;
+                    btn.PerformClick();
+                    await UI.Until(() => btn.Xt_IsON());
+                    term.Clear();
+                    typeof(frmComV3).GetMethod("SendText", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { tx, EventArgs.Empty });
+                    await UI.Until(() => term.Text.Contains("idn HWcode DMS serial 1234"));
                     await Exit();
                 });
         }

@@ -140,7 +140,7 @@ namespace FirmwareUpdate
             {
                 App.state = App.E_appState.stop;
             }
-            return true;
+            return App.state == App.E_appState.run;
         }
         private async Task<bool> State_run()
         {
