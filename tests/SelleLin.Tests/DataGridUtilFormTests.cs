@@ -24,15 +24,17 @@ namespace SelleLin.Tests
                 Assert.Equal(new[] { 0.0, 10, 20, 30, 40 }, dgv1.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => (double)r.Cells["Distance"].Value));
 
                 dgv1.Rows[1].Cells["Signal"].Value = 0.15;
+                var table = (System.Data.DataTable)dgv1.DataSource;
+                table.Rows.Add(table.NewRow());   // a row entered in the grid but not filled
                 UI.Find<Button>(frm, "btnRead").PerformClick();
                 Assert.True(dgv2.ReadOnly);
                 Assert.Equal(5, dgv2.Rows.Count);
                 Assert.Equal(new[] { 0.0, 0.15, 0.2, 0.3, 0.4 }, dgv2.Rows.Cast<DataGridViewRow>().Select(r => (double)r.Cells["Signal"].Value));
                 Assert.Equal(new uint[] { 10, 20, 30, 40, 50 }, dgv2.Rows.Cast<DataGridViewRow>().Select(r => (uint)r.Cells["SNR"].Value));
 
-                dgv1.Rows.RemoveAt(4);
-                dgv1.Rows.RemoveAt(3);
-                dgv1.Rows.RemoveAt(2);
+                table.Rows.RemoveAt(4);
+                table.Rows.RemoveAt(3);
+                table.Rows.RemoveAt(2);
                 var box = UI.CloseNextBox();
                 UI.Find<Button>(frm, "btnRead").PerformClick();
                 Assert.Equal("Cal point count must be 3 or greater", box());

@@ -96,9 +96,9 @@ namespace SelleLin
 
             for (int ix = 0; ix < dgv.Rows.Count; ix++)          // copy the dgv to CalTable
             {
-                double dist = Convert.ToDouble(dgv.Rows[ix].Cells["Distance"].Value);
-                double sig  = Convert.ToDouble(dgv.Rows[ix].Cells["Signal"].Value);
-                int snr     = Convert.ToInt16(dgv.Rows[ix].Cells["SNR"].Value);
+                double dist = Convert.ToDouble(dgv.Rows[ix].Cells["Distance"].Value is DBNull ? null : dgv.Rows[ix].Cells["Distance"].Value);
+                double sig  = Convert.ToDouble(dgv.Rows[ix].Cells["Signal"].Value is DBNull ? null : dgv.Rows[ix].Cells["Signal"].Value);
+                int snr     = Convert.ToInt16(dgv.Rows[ix].Cells["SNR"].Value is DBNull ? null : dgv.Rows[ix].Cells["SNR"].Value);
 
                 if ((dist == 0) && (sig == 0) && (snr == 0))   // don't include rows with zeros                
                     continue;       
