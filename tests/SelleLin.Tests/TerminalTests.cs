@@ -67,7 +67,8 @@ namespace SelleLin.Tests
                     var btn = UI.Find<Button>(frm, "btnOpenClose");
 
                     var tx = UI.Find<TextBox>(frm, "txtTX_0");
-                    typeof(frmComV3).GetMethod("SendText", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { tx, EventArgs.Empty });
+                    Action send = () => typeof(frmComV3).GetMethod("SendText", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { tx, EventArgs.Empty });
+                    send();
                     var term = UI.Find<TextBox>(frm, "txtTerminal");
                     var hex = UI.Find<TextBox>(frm, "txtTermHex");
                     await UI.Until(() => term.Text.Contains("idn HWcode DMS serial 1234"));
@@ -92,7 +93,7 @@ namespace SelleLin.Tests
                     btn.PerformClick();
                     await UI.Until(() => btn.Xt_IsON());
                     term.Clear();
-                    typeof(frmComV3).GetMethod("SendText", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(frm, new object[] { tx, EventArgs.Empty });
+                    send();
                     await UI.Until(() => term.Text.Contains("idn HWcode DMS serial 1234"));
                     await Exit();
                 });
