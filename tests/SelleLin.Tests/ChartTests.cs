@@ -109,6 +109,10 @@ namespace SelleLin.Tests
                 var extra = clsChart_v2.TemplateScope("extra", Color.Blue);
                 cc.AddSeries(extra);
                 Assert.Equal(2, chart.Series.Count);
+                chart.Series.Add(new Series("empty"));
+                mm = cc.MinMaxPts();   // a series with no points adds no bounds
+                Assert.Equal((1.0, 4.0, 0.5, 30.0), (mm.Xmin, mm.Xmax, mm.Ymin, mm.Ymax));
+                Assert.True(cc.DelSeries("empty"));
                 extra.Points.AddXY(9, -1);
                 cc.AddSeries(extra);
                 mm = cc.MinMaxPts();

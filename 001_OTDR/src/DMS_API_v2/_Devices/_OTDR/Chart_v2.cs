@@ -361,6 +361,7 @@ namespace SelleLin
 
             foreach (Series ser in chart.Series)
             {
+                if (ser.Points.Count() == 0) continue;
                 X = ser.Points.Max(o => o.XValue);
                 Y = ser.Points.Max(o => o.YValues[0]);
                 if (X > Rtn.Xmax) Rtn.Xmax = X;
