@@ -176,6 +176,7 @@ namespace SelleLin.Tests
         public void Tag2CyclesOffCallOnStopOff()
         {
             var btn = new Button { Text = "open" };
+            Assert.Equal(Tag2.E_procState.Off, btn.Xt_state());   // the getter makes the tag too
             Tag2 tag = Tag2.GetTagX(btn);
             Assert.True(btn.Xt_IsOff());
             btn.PerformClick();

@@ -21,7 +21,7 @@ namespace SelleLin
 
     public static Tag2.E_procState Xt_state(this Button btn)
     {
-      return ((Tag2)btn.Tag).State;
+      return Tag2.GetTagX(btn).State;
     }
 
     //**********************************************************************
