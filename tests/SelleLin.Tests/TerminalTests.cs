@@ -89,6 +89,16 @@ namespace SelleLin.Tests
                     Assert.True(bps.Enabled);
                     Assert.False(UI.Find<Button>(frm, "btnBinTestTX_run").Enabled);
 
+                    // no port picked: the open fails the same way
+                    var ports = UI.Find<ComboBox>(frm, "cmbComPorts_off");
+                    object picked = ports.SelectedItem;
+                    ports.SelectedIndex = -1;
+                    box = UI.CloseNextBox();
+                    btn.PerformClick();
+                    await UI.Until(() => box() == "Open Failed");
+                    await UI.Until(() => btn.Xt_IsOff() && state.Text.StartsWith("standby"));
+                    ports.SelectedItem = picked;
+
                     bps.SelectedItem = 57600;
                     btn.PerformClick();
                     await UI.Until(() => btn.Xt_IsON());
@@ -113,6 +123,15 @@ namespace SelleLin.Tests
                     var term = UI.Find<TextBox>(frm, "txtTerminal");
                     var hex = UI.Find<TextBox>(frm, "txtTermHex");
                     await UI.Until(() => hex.Text == "65 ");
+                    // a box that holds no byte value sends nothing
+                    UI.Find<TextBox>(frm, "txtBin0").Text = "300";
+                    UI.Find<Button>(frm, "btnSendBin0").PerformClick();
+                    foreach (var (name, text) in new[] { ("txtBinx0", "66"), ("txtBinx1", "67"), ("txtBinx2", ""), ("txtBinx3", "68") })
+                        UI.Find<TextBox>(frm, name).Text = text;
+                    UI.Find<Button>(frm, "btnSendByteX4").PerformClick();
+                    UI.Find<TextBox>(frm, "txtBin0").Text = "69";
+                    UI.Find<Button>(frm, "btnSendBin0").PerformClick();
+                    await UI.Until(() => hex.Text == "65 69 ");
 
                     var tabs = UI.Find<TabControl>(frm, "tabTX");
                     tabs.SelectedTab = tabs.TabPages["Util"];
@@ -143,6 +162,7 @@ namespace SelleLin.Tests
             Assert.Equal(CirBuf.cirMaxIndex - 1, buf.Count(2));
             buf.Enque(7); buf.Enque(8);
             Assert.Equal(2, buf.Count(1));
+            Assert.Equal(new byte[] { 7, 8 }, buf.ToArray(5, 1));   // peeks at the unread bytes
             Assert.Equal(7, buf.Deque(1));
             Assert.Equal(unchecked((byte)(70002 - (CirBuf.cirMaxIndex - 1))), buf.Deque(2));
             buf.Clear();

@@ -130,7 +130,7 @@ namespace FirmwareUpdate
 
             if (com?.openState == ComV3.E_OpenState.Open) com.Close();
             ComConnectV3 comCon = (ComConnectV3)cmbComPorts_off.SelectedItem;
-            comCon.BPS = cmbGetBPS(cmbBPS_off);
+            if (comCon != null) comCon.BPS = cmbGetBPS(cmbBPS_off);
             try
             {
                 if (com.Open(comCon) != 0) App.state = App.E_appState.stop;
@@ -235,24 +235,24 @@ namespace FirmwareUpdate
         {
             if (com?.openState != ComV3.E_OpenState.Open) return;
             byte[] bA = new byte[1];
-            bA[0] = byte.Parse(txtBin0.Text);
+            if (!byte.TryParse(txtBin0.Text, out bA[0])) return;
             com.Write(bA);
         }
         private void btnSendBin1_Click(object sender, EventArgs e)
         {
             if (com?.openState != ComV3.E_OpenState.Open) return;
             byte[] bA = new byte[1];
-            bA[0] = byte.Parse(txtBin1.Text);
+            if (!byte.TryParse(txtBin1.Text, out bA[0])) return;
             com.Write(bA);
         }
         private void btnSendByteX4_Click(object sender, EventArgs e)
         {
             if (com?.openState != ComV3.E_OpenState.Open) return;
             byte[] bA = new byte[4];
-            bA[0] = byte.Parse(txtBinx0.Text);
-            bA[1] = byte.Parse(txtBinx1.Text);
-            bA[2] = byte.Parse(txtBinx2.Text);
-            bA[3] = byte.Parse(txtBinx3.Text);
+            if (!byte.TryParse(txtBinx0.Text, out bA[0])) return;
+            if (!byte.TryParse(txtBinx1.Text, out bA[1])) return;
+            if (!byte.TryParse(txtBinx2.Text, out bA[2])) return;
+            if (!byte.TryParse(txtBinx3.Text, out bA[3])) return;
             com.Write(bA);
         }
         private async void BinTestTX(Button btn)

@@ -250,7 +250,7 @@ namespace SelleLin
             }
         }
         /// <summary>
-        /// Peeks at the last count # of bytes
+        /// Peeks at the next count # of bytes in the queue
         /// and returns them as an array.
         /// if count &gt; queue count return last bytes
         /// after reading all in queue
@@ -275,8 +275,8 @@ namespace SelleLin
                     m = RXm2;
                 for (int i = 0; i < count; i++)
                 {
-                    n = m - count + i;
-                    if (n < 0) n += cirBufSize;
+                    n = m + 1 + i;
+                    if (n > cirMaxIndex) n -= cirBufSize;
                     ba[i] = cirByteRx[n];
                 }
                 return ba;
@@ -500,6 +500,7 @@ namespace SelleLin
                         flag = false;
                     }
                     Close();
+                    if (!flag) break;
                     if (Connect.BPS < 300)
                         Connect.BPS = 19200;
                     com = new SerialPort(Connect.ConnectString, Connect.BPS);
@@ -526,7 +527,7 @@ namespace SelleLin
                     {
                         if (ftdi.IsOpen) ftdi.Close();
                         ftstatus = ftdi.OpenByDescription(Connect.ConnectString);
-                        if (ftstatus != FTDI.FT_STATUS.FT_OK) return 1;
+                        if (ftstatus != FTDI.FT_STATUS.FT_OK) { flag = false; break; }
                         ftdi.SetBaudRate((uint)Connect.BPS);
                         ftdi.SetTimeouts(2000, 2000);
                         ftdi.SetDataCharacteristics(FTDI.FT_DATA_BITS.FT_BITS_8, FTDI.FT_STOP_BITS.FT_STOP_BITS_1, FTDI.FT_PARITY.FT_PARITY_NONE);
