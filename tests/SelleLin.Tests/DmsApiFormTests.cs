@@ -36,6 +36,16 @@ namespace SelleLin.Tests
             using (var port = new Port())
                 UI.Run(async () =>
                 {
+                    // Open before any scan: no port, the open fails and the button stays off
+                    ComUtilV3.g_cmbBox.Clear();
+                    var unscanned = new frmDMSAPIv2();
+                    unscanned.Show();
+                    var box = UI.CloseNextBox();
+                    UI.Find<Button>(unscanned, "btnOpen").PerformClick();
+                    Assert.Equal("Open Failed", box());
+                    Assert.True(UI.Find<Button>(unscanned, "btnOpen").Xt_IsOff());
+                    unscanned.Close();
+
                     var frm = await OpenForm(port);
                     var btn = UI.Find<Button>(frm, "btnOpen");
                     Assert.True(btn.Xt_IsON());

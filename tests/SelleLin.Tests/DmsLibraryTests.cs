@@ -50,18 +50,26 @@ namespace SelleLin.Tests
                 {
                     clsDMSv3 dms = await Open(port);
                     dms.CalNew = Cal(2, 0.5, 30, 12, 1.25, 80, 22, 2.75, 150);
-                    dms.CalNew.slot = 7; dms.CalNew.descr = "written cal";
+                    dms.CalNew.slot = 24; dms.CalNew.descr = "written cal";
                     dms.sendNewCal = true;
                     Assert.True(await dms.DMSsynchronize());
-                    Assert.True(dms.CalTables[6].CalEqual(dms.CalNew));
+                    Assert.True(dms.CalTables[23].CalEqual(dms.CalNew));
 
-                    CalTable back = dms.StringToCal(dms.CalToString(7));
-                    Assert.Equal(7, back.slot);
+                    CalTable back = dms.StringToCal(dms.CalToString(24));   // the last slot
+                    Assert.Equal(24, back.slot);
                     Assert.Equal("written cal", back.descr);
                     Assert.Equal(50, back.Gain);
                     Assert.Equal(new[] { 2.0, 12, 22 }, back.Pnts.Select(p => p.Distance.ToDbl(clsUOMv3.E_UOM.mm)));
                     Assert.Equal(new[] { 0.5, 1.25, 2.75 }, back.Pnts.Select(p => p.signal));
                     Assert.Equal(new[] { 30, 80, 150 }, back.Pnts.Select(p => p.snr));
+
+                    // a cal under 3 points is refused, not sent
+                    dms.CalNew = Cal(2, 0.5, 30, 12, 1.25, 80);
+                    dms.CalNew.slot = 5;
+                    dms.sendNewCal = true;
+                    var texts = UI.CloseDialogs(2);
+                    Assert.False(await dms.SetCal());
+                    Assert.Equal(new[] { "Cal point count must be 3 or greater", "setCal called but NewCal not valid" }, texts);
                     dms.Com.Close();
                 });
         }
@@ -101,6 +109,11 @@ namespace SelleLin.Tests
                     Assert.Equal(57600, await dms.BPSchange(57600));
                     Assert.Equal(57600, dms.Com.Connect.BPS);
                     Assert.True(await dms.ping());
+
+                    // an early config field that does not parse fails getConfig, though later ones parse
+                    dms.Com.WriteLn("/setConfig gain x");
+                    await dms.Com.ReadLn();
+                    Assert.False(await dms.GetConfig());
                     dms.Com.Close();
                 });
         }

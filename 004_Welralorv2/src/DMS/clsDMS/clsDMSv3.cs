@@ -129,7 +129,7 @@ namespace SelleLin
                     if (txt.GetType() == typeof(TextBox))
                     {
                         TextBox x = (TextBox)txt;
-                        string s2; kv.TryGetValue("gain", out s2); x.AppendText("\r\nbitPos " + s2);
+                        string s2; kv.TryGetValue("gain", out s2); x.AppendText("\r\ngain " + s2);
                         kv.TryGetValue("bitPos", out s2); x.AppendText(" bitPos " + s2);
                         kv.TryGetValue("sigGain", out s2); x.AppendText(" sigGain " + s2);
                     }
@@ -819,7 +819,7 @@ namespace SelleLin
         public String CalToString(int calSlot = 0, clsUOMv3.E_UOM uom = clsUOMv3.E_UOM.micron, bool tblFmtSS = true)
         {
             if (CalTables == null) return "";
-            if (calSlot > CalTables.Length - 1) return "";
+            if (calSlot > CalTables.Length) return "";
             int i1, i2;
             i1 = calSlot - 1; i2 = calSlot - 1; if (calSlot == 0) { i1 = 0; i2 = this.Ro.calTableMax - 1; }
 
@@ -949,6 +949,7 @@ namespace SelleLin
             writeCLIrtn cli = await writeCLI("/getConfig");
             if (cli.Err) return false;
             bool Err = false;
+            bool ErrFound = false;
 
             int i = 1;
             while (i < cli.strCliA.Length)
@@ -1017,12 +1018,13 @@ namespace SelleLin
                     case "serial_mod": Err = getInt(cli.strCliA[i], out Ro.serial_mod); break;
                     case "snrMax": Err = getInt(cli.strCliA[i], out Ro.snrMax); break;
                 }
+                ErrFound |= Err;
                 i++;
             }
 
             Wr.Copy(Rd);
-            if (!Err) configInitialized = true;
-            return !Err;
+            if (!ErrFound) configInitialized = true;
+            return !ErrFound;
         }
 
         public async Task<bool> SetConfig()
@@ -1121,7 +1123,7 @@ namespace SelleLin
             if (!sendNewCal) return true; sendNewCal = false;
             if (!CalNew.ValidData(Ro.calTableMax))
             {
-                clsUtil2.bRtn("setCal called but NewCal not valid");
+                return clsUtil2.bRtn("setCal called but NewCal not valid");
             }
             DMSstate = E_DMSstate.setCal;
 
@@ -1198,7 +1200,7 @@ namespace SelleLin
                 string r4 = await Com.ReadLn();
                 if (r4 == "")
                 {
-                    var r5 = writeCLI("/module link end");
+                    var r5 = await writeCLI("/module link end");
                 }
 
                 await Task.Delay(1000);
@@ -1406,12 +1408,13 @@ namespace SelleLin
             {
 
                 var cli = await writeCLI("/T stream");
+                if (cli.Err) return false;
 
                 StreamMode = true;
 
             }
             else
-                await GetTarget();
+                return await GetTarget();
 
             return true;
         }
@@ -1635,6 +1638,7 @@ namespace SelleLin
                 this.slot = cal.slot;
                 this.descr = cal.descr;
                 this.Gain = cal.Gain;
+                this.channel = cal.channel; this.RCgain = cal.RCgain;
                 Array.Copy(cal.Pnts, this.Pnts, cal.Pnts.Length);
             }
             public CalTable() : this(0) { }

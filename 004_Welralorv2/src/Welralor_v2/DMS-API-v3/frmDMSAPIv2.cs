@@ -46,7 +46,7 @@ namespace DMS_API_v2
                 dms.Com.Close();
 
             var comConnect = (ComConnectV3)(cmbComPorts.SelectedItem);
-            comConnect.BPS= ComUtilV3.cmbGetBPS(cmbBPS);
+            if (comConnect != null) comConnect.BPS= ComUtilV3.cmbGetBPS(cmbBPS);
             if (dms.Com.Open(comConnect) != 0)
             {
                 tag.UpdateUI(Tag2.E_procState.Off);
