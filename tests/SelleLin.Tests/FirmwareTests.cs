@@ -48,6 +48,27 @@ namespace SelleLin.Tests
                 });
         }
 
+        [Fact]
+        public void V2UpdateStopsAtAnUnansweredPage()
+        {
+            using (var port = new Port("--hw UCM"))
+                UI.Run(async () =>
+                {
+                    // StartFWupdate's steps, with an empty page that the sensor leaves unanswered
+                    var fw = new clsFW_v2();
+                    fw.HWspecLoad(E_DMS_HWtype.UCM);
+                    Assert.Equal(256, fw.HexToImage(Hex));
+                    fw.pagedatalist[1].strHex = "";
+                    var com = new ComV3(port.Connect);
+                    Assert.Equal(0, com.Open(0));
+                    Reboot((DMSro.E_HWcode)10, com);
+                    var box = UI.CloseNextBox();   // closed: Cancel
+                    Assert.False(await fw.FWupdate_v2(com, E_DMS_HWtype.UCM, "2.0.0", new TextBox { Multiline = true }));
+                    Assert.StartsWith("unequal page", box());
+                    Assert.Equal(ComV3.E_OpenState.Closed, com.openState);
+                });
+        }
+
         // FullUpdate as a form drives it
         static async Task<bool> FullUpdate(Port port, string serial, int cable, TextBox txt1)
         {

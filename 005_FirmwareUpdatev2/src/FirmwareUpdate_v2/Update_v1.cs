@@ -147,12 +147,12 @@ namespace SelleLin
                   "unequal page, \r\n"+
                   " page sent: "+pagedatalist[pagecnt].strHex.Length.ToString()+"/\r\n" +
                   pagedatalist[pagecnt].strHex+"\r\n"+
-                  " page recv: "+ dataRtn.Length.ToString() + "\r\n" + dataRtn, 
+                  " page recv: "+ dataRtn?.Length.ToString() + "\r\n" + dataRtn, 
                   "Firmware", MessageBoxButtons.OKCancel);
                     if (resp == DialogResult.Cancel)
                     {
                         com.Close();
-                        return true;
+                        return false;
                     }
                     pagecnt--;
                 }
@@ -192,6 +192,7 @@ namespace SelleLin
         public string GetVal(string[] lineA, string key,bool cmdIncluded=true)
         {
             int st = 0;
+            if (lineA == null) return null;
             if (cmdIncluded) st = 1;
             for (int i = st; i < lineA.Length; i += 2)
             {

@@ -37,7 +37,7 @@ namespace SelleLin
                 sb.Append(" data:");
                 for (int i = 0; i < count; i++)
                 {
-                    sb.Append(" " + intvals[i].ToString());
+                    sb.Append(" " + data[i].ToString());
                 }
                 return sb.ToString();
             }
@@ -366,6 +366,7 @@ namespace SelleLin
                     else
                     {
                         txtStatus.AppendText("\r\nmodel not detected");
+                        com.Close();
                         return false;
                     }
 
