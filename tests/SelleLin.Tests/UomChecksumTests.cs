@@ -29,6 +29,9 @@ namespace SelleLin.Tests
             d = DistUOMstr("4.5", E_UOM.inch);
             Assert.Equal(E_UOM.inch, d.UOM);
             Assert.Equal(4.5, d.scalar, 9);
+            d = DistUOMstr("-1.5 mm", E_UOM.inch);
+            Assert.Equal((E_UOM.mm, -1.5), (d.UOM, d.scalar));
+            Assert.Equal(12.0, DistUOMstr("12 milli-inch", E_UOM.mm).scalar, 9);
             Assert.Equal("micron", UOMenumStr(E_UOM.micron));
         }
 

@@ -197,7 +197,7 @@ namespace SelleLin
             }
 
             System.Text.RegularExpressions.Regex nonalphaRegex = new System.Text.RegularExpressions.Regex("[^a-zA-Zµ]");
-            System.Text.RegularExpressions.Regex nonnumericRegex = new System.Text.RegularExpressions.Regex("[^0-9.,]");
+            System.Text.RegularExpressions.Regex nonnumericRegex = new System.Text.RegularExpressions.Regex("[^0-9.,-]|-(?![0-9.])");
 
             // remove all non-alpha text
             string strlettersOnly = nonalphaRegex.Replace(strUOM, "");
