@@ -45,6 +45,29 @@ namespace SelleLin.Tests
         }
 
         [Fact]
+        public void DataGridMarksEditsNotBindingOrSelection()
+        {
+            UI.Run(async () =>
+            {
+                var form = new Form();
+                var dgv = new DataGridView();
+                form.Controls.Add(dgv);
+                form.Show();
+                var cal = new clsDMSv3.CalTable { descr = "grid cal", slot = 1 };
+                for (int i = 0; i < 4; i++) cal.AddPnt(i * 10, clsUOMv3.E_UOM.mm, i * 0.1, 10 + i);
+                var dg = new clsDataGrid_v1();
+                Assert.True(dg.Setup(dgv, cal, true, clsUOMv3.E_UOM.mm));
+                Assert.False(dg.UImodChanged);
+                dgv.CurrentCell = dgv.Rows[2].Cells[1];
+                Assert.False(dg.UImodChanged);
+                dgv.Rows[1].Cells["Signal"].Value = 0.15;
+                Assert.True(dg.UImodChanged);
+                form.Close();
+                await System.Threading.Tasks.Task.Yield();
+            });
+        }
+
+        [Fact]
         public void Util2ButtonsShowTheirResults()
         {
             UI.Run(async () =>

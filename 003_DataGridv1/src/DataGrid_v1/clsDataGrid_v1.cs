@@ -38,7 +38,7 @@ namespace SelleLin
             dgv.UserAddedRow += new DataGridViewRowEventHandler(dgv_UserChange);
             dgv.RowsRemoved += new DataGridViewRowsRemovedEventHandler(dgv_UserChange);              
             dgv.RowValidated += new DataGridViewCellEventHandler(dgv_UserChange); 
-            dgv.RowStateChanged += new DataGridViewRowStateChangedEventHandler(dgv_UserChange);
+            dgv.CellValueChanged += new DataGridViewCellEventHandler(dgv_UserChange);
             dgv.RowsAdded += new DataGridViewRowsAddedEventHandler(dgv_UserChange);
 
             dgv.KeyPress += new KeyPressEventHandler(dgv_UserChange);
@@ -130,6 +130,7 @@ namespace SelleLin
             DataGridEvents(dgv);
             dgv.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             dgv.DataSource = ToDataTable(uom, ct);
+            UImodChanged = false;       // binding is no user change
 
             return true;
         }
@@ -141,6 +142,7 @@ namespace SelleLin
             DataGridEvents(dgv);
             dgv.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             dgv.DataSource = dtUOM.Dt;
+            UImodChanged = false;       // binding is no user change
             dgv.Columns["Distance"].DefaultCellStyle.Format = "G6";           // format on display to just give 6 significant digits
             dgv.Columns["Signal"].DefaultCellStyle.Format = "N6";
 
