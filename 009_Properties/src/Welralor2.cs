@@ -136,7 +136,7 @@ namespace SelleLin
                     string path = Path.GetDirectoryName(fileName);
                     try
                     {
-                        if (!Directory.Exists(path))
+                        if (path != "" && !Directory.Exists(path))
                             Directory.CreateDirectory(path);
                     }
                     catch (Exception)
@@ -447,6 +447,7 @@ namespace SelleLin
                 if (bA[i] == '\\')
                 {
                     i++;
+                    if (i >= bA.Length) break;
                     if (bA[i] == '\\')
                         buf.Add((byte)'\\');
                     if (bA[i] == 'L')
@@ -668,7 +669,7 @@ namespace SelleLin
             double dbl = parseDbl(txt.Text);
             if (double.IsNaN(dbl) && warning != "")
                 MessageBox.Show(warning);
-            return dbl;
+            return double.IsNaN(dbl) ? def : dbl;
         }
         
         public enum E_FileFilter

@@ -61,6 +61,23 @@ namespace SelleLin.Tests
             Assert.Equal((7, true), clsUtil2.parseInt("1x", 7));
             Assert.Equal(2.5, clsUtil2.parseDbl("2.5"));
             Assert.True(double.IsNaN(clsUtil2.parseDbl("x")));
+            Assert.Equal(5.0, clsUtil2.txtBoxToDbl(new TextBox { Text = "x" }, "", 5));
+        }
+
+        [Fact]
+        public void FileDialogWriteTakesAFileNameWithoutFolder()
+        {
+            string dir = System.IO.Directory.GetCurrentDirectory();
+            System.IO.Directory.SetCurrentDirectory(System.IO.Path.GetTempPath());
+            try
+            {
+                var write = System.Threading.Tasks.Task.Run(() => clsUtil2.FileDialogWrite("row 1", "util2test.txt", false));
+                Assert.True(write.Wait(5000), "a message box opened");
+                Assert.Equal("row 1", write.Result);
+                Assert.Equal("row 1", System.IO.File.ReadAllText("util2test.txt"));
+                System.IO.File.Delete("util2test.txt");
+            }
+            finally { System.IO.Directory.SetCurrentDirectory(dir); }
         }
 
         [Fact]
