@@ -13,7 +13,7 @@ namespace DataGrid_v1
             InitializeComponent();
         }
 
-        private void btn1_Click(object sender, EventArgs e)
+        private void btnDisplay_Click(object sender, EventArgs e)
         {
             clsDMSv3.CalTable ct = new clsDMSv3.CalTable();
             ct.AddPnt(0, clsUOMv3.E_UOM.mm, 0, 10);

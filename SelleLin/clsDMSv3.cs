@@ -1286,7 +1286,7 @@ namespace SelleLin
             cmb.SelectedItem = def;
         }
 
-        public static clsDMSv3.E_DMSstate cmbToEnum_Epace(System.Windows.Forms.ComboBox cmb)
+        public static clsDMSv3.E_DMSstate cmbToEnum_EDMSstate(System.Windows.Forms.ComboBox cmb)
         {
 
             clsDMSv3.E_DMSstate eu; Enum.TryParse(cmb.SelectedValue.ToString(), out eu);
