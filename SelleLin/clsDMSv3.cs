@@ -912,7 +912,7 @@ namespace SelleLin
         {
             bool rtn = false;
             val = valStr;
-            if (val.Length > 24) { rtn = true; val = val.Substring(0, 24); }
+            if (val.Length > maxLen) { rtn = true; val = val.Substring(0, maxLen); }
             return rtn;
         }
         private bool getBool(string valStr, out bool val, bool defVal = false)

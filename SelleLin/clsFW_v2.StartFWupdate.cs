@@ -36,7 +36,7 @@ namespace SelleLin
                 return false;
             }
             txt1.AppendText("\r\nSearching for sensor...");
-            clsDMSv3.Reboot((clsDMSv3.DMSro.E_HWcode)10, com);
+            clsDMSv3.Reboot(clsDMSv3.DMSro.E_HWcode.unknown, com);
             if (DMStype == clsDMSv3.E_DMS_HWtype.oMod || DMStype == clsDMSv3.E_DMS_HWtype.UCM)
                 return await FWupdate_v2(com, dmsType, strFWver, txt1);
             else

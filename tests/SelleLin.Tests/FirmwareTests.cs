@@ -61,7 +61,7 @@ namespace SelleLin.Tests
                     fw.pagedatalist[1].strHex = "";
                     var com = new ComV3(port.Connect);
                     Assert.Equal(0, com.Open(0));
-                    Reboot((DMSro.E_HWcode)10, com);
+                    Reboot(DMSro.E_HWcode.unknown, com);
                     var box = UI.CloseNextBox();   // closed: Cancel
                     Assert.False(await fw.FWupdate_v2(com, E_DMS_HWtype.UCM, "2.0.0", new TextBox { Multiline = true }));
                     Assert.StartsWith("unequal page", box());
