@@ -154,8 +154,6 @@ namespace DMS_API_v2
 
 
 
-            var index = cmbCals.SelectedIndex;
-
             clsDMSv3.CalTable pCal=null;
 
             try

@@ -33,10 +33,9 @@ namespace DataGrid_v1
 
         private void btnRead_Click(object sender, EventArgs e)
         {
-            clsDMSv3.CalTable ct = new clsDMSv3.CalTable();
             clsDataGrid_v1 dg1 = new clsDataGrid_v1();
 
-            ct = dg1.FromDataTable(dgv1, clsUOMv3.E_UOM.mm, 25, 1, "NewCalTest", 16123, 2);
+            clsDMSv3.CalTable ct = dg1.FromDataTable(dgv1, clsUOMv3.E_UOM.mm, 25, 1, "NewCalTest", 16123, 2);
 
             dg1.Setup( dgv2, ct, false, clsUOMv3.E_UOM.mm);
         }

@@ -118,8 +118,7 @@ namespace SelleLin
         }
         private void chart_MouseWheel(object sender, MouseEventArgs e)
         {
-            var vMouseEventArgs = e;
-            int Ddelta = vMouseEventArgs.Delta / 120;
+            int Ddelta = e.Delta / 120;
             bool lockX = Control.ModifierKeys == Keys.Shift;
             bool lockY = Control.ModifierKeys == Keys.Control;
 

@@ -121,8 +121,7 @@ namespace SelleLin
         public static int cmbGetBPS(ComboBox cmb)
         {
             if (cmb.SelectedIndex < 0) return 19200;
-            int v = (int)cmb.SelectedItem;
-            return v;
+            return (int)cmb.SelectedItem;
         }
         /// <summary>
         /// Scans for comports
@@ -713,8 +712,7 @@ namespace SelleLin
             {
                 ba[i] = cirByteRx.Deque(Qnum);
             }
-            string str = enc.GetString(ba);
-            return str;
+            return enc.GetString(ba);
         }
 
         public (byte[] data, bool rtnOK) Read(int rdLen, int timeout_ms = 0)
@@ -864,10 +862,9 @@ namespace SelleLin
         public async Task<byte[]> ReadBytes_async(int length, uint Qnum = 1)
         {
             byte[] ba = new byte[length];
-            int cnt = length;
-            while (cirByteRx.Count(Qnum) < cnt)
+            while (cirByteRx.Count(Qnum) < length)
                 await Task.Delay(1);
-            for (int i = 0; i < cnt; i++)
+            for (int i = 0; i < length; i++)
                 ba[i] = cirByteRx.Deque(Qnum);
             return ba;
         }
@@ -907,7 +904,7 @@ namespace SelleLin
             if (Write(Send) != 0)
             {
                 if (errStrMessage != "") MessageBox.Show(errStrMessage);
-                return new SendExpectRtn(false); ;
+                return new SendExpectRtn(false);
             }
             if (Expect.Length == 0) return new SendExpectRtn(true);
             if (openState != E_OpenState.Open)

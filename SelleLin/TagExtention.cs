@@ -97,7 +97,7 @@ namespace SelleLin
     {
       if (control.Tag == null)
       {
-        control.Tag = ((object)new Tag2(control));
+        control.Tag = new Tag2(control);
 
         Tag2 tag = (Tag2)control.Tag;
         tag.Parent = control;

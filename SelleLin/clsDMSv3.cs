@@ -698,7 +698,7 @@ namespace SelleLin
                                 if (!double.TryParse(pnts[cnt], out cp.Distance.scalar)) Err = true; cp.Distance.SetUOM(Rd.UOM);
                                 if (!double.TryParse(pnts[cnt + 1], out cp.signal)) Err = true;
                                 if (!int.TryParse(pnts[cnt + 2], out cp.snr)) Err = true;
-                                lstPnts.Add(cp); cp = new CalPnt();
+                                lstPnts.Add(cp);
                                 cnt = cnt + 3;
                             }
                             cal.Pnts = lstPnts.ToArray();
@@ -713,7 +713,7 @@ namespace SelleLin
                                 cp.Distance.UOM = Rd.UOM;
                                 cp.signal = util2.PacketSingle(bPnts, e + 4);
                                 cp.snr = bPnts[e + 8];
-                                lstPnts.Add(cp); cp = new CalPnt();
+                                lstPnts.Add(cp);
                                 e += 9;
                             }
                             cal.Pnts = lstPnts.ToArray();
@@ -1051,7 +1051,7 @@ namespace SelleLin
             if (Rd.calTable2 != Wr.calTable2) strSet.Append(" calTable2 " + Wr.calTable2.ToString());
             if (strSet.Length > 0)
             {
-                var cli = await writeCLI("/setConfig" + strSet.ToString()); strSet.Clear();
+                await writeCLI("/setConfig" + strSet.ToString()); strSet.Clear();
             }
 
             if (Rd.Dpeak != Wr.Dpeak) strSet.Append(" Dpeak " + Wr.Dpeak.ToString());
@@ -1154,7 +1154,7 @@ namespace SelleLin
 
                 if (r1.Err)
                 {
-                    var r2 = await writeCLI("/module link end");
+                    await writeCLI("/module link end");
                     return clsUtil2.bRtn("mod link 1");
                 }
 
@@ -1169,7 +1169,7 @@ namespace SelleLin
                 sbtable.Append(" cs abcd\n");
                 control.Text = cStr + "mod link OK...";
 
-                var p1 = await writeCLI("/idn");
+                await writeCLI("/idn");
                 await Task.Delay(2000);
                 control.Text = cStr + "sending cmd...";
                 var r3 = await writeCLI(strSet.ToString());
@@ -1200,7 +1200,7 @@ namespace SelleLin
                 string r4 = await Com.ReadLn();
                 if (r4 == "")
                 {
-                    var r5 = await writeCLI("/module link end");
+                    await writeCLI("/module link end");
                 }
 
                 await Task.Delay(1000);

@@ -112,7 +112,6 @@ namespace SelleLin
             txt1.AppendText("\r\nprogramming sensor...");
             string strsuffix = "";
             string[] strRtnA = null;
-            clsUtil2 util2 = new clsUtil2();
 
             for (int cnt = 0; cnt < 3; cnt++)
             {
@@ -170,7 +169,6 @@ namespace SelleLin
 
         public async Task<string[]> GetLine(ComV3 com, string cmdName)
         {
-            clsUtil2 util2 = new clsUtil2();
             string strRtn = "";
             string[] strRtnA = null;
             int cnt = 0;

@@ -117,7 +117,6 @@ namespace SelleLin
         public static string GetFWimage(string FWver)
         {
             System.Resources.ResourceSet resourceSet = FirmwareUpdate_v2.Properties.Resources.ResourceManager.GetResourceSet(System.Globalization.CultureInfo.CurrentCulture, true, true);
-            SortedDictionary<string, string> d = new SortedDictionary<string, string>();
             bool bfound = false;
             bool bfoundMultiple = false;
             string strHex = "";

@@ -404,7 +404,7 @@ namespace SelleLin
                     }
                 }
             }
-            cntr.Font  = new Font(cntr.Font.FontFamily, fontSize-1);;
+            cntr.Font  = new Font(cntr.Font.FontFamily, fontSize-1);
         }
         public static List<Control> FindControls(Control container, string preFix, List<Control> controls = null)
         {
@@ -412,7 +412,7 @@ namespace SelleLin
         }
         public static List<Control> FindControls(Control container, string preFix, string suffix, List<Control> controls = null)
         {
-            List<Control> Rtn = new List<Control>();
+            List<Control> Rtn;
             if (controls == null)
                 Rtn = new List<Control>();
             else
@@ -456,7 +456,7 @@ namespace SelleLin
                         buf.Add((byte)'\"');
                 }
                 else
-                    buf.Add((byte)bA[i]);
+                    buf.Add(bA[i]);
                 i++;
             }
             return (buf.ToArray());
@@ -483,7 +483,7 @@ namespace SelleLin
                     buf.Add((byte)'Q');
                 }
                 else
-                    buf.Add((byte) bA[i]);
+                    buf.Add(bA[i]);
                 i++;
             }
             return ("\""+enc.GetString(buf.ToArray()) +"\"");
@@ -608,7 +608,7 @@ namespace SelleLin
         public UInt32 PacketUint24(byte[] packet, int start)
         {
             var data1 = new byte[4];
-            if (packet == null) return 0; ;
+            if (packet == null) return 0;
             if ((packet.Length - start) < 3) return 0;
             data1[0] = 0;
             Array.Copy(packet, start, data1, 1, 3);

@@ -70,14 +70,14 @@ namespace Util2
         private void btnFileTest_Click(object sender, EventArgs e)
         {
             string str;
-            bool rtn = clsUtil2.FileDialogRead(clsUtil2.E_FileFilter.hex, out str);
+            clsUtil2.FileDialogRead(clsUtil2.E_FileFilter.hex, out str);
             MessageBox.Show("file length:" + str.Length.ToString());
         }
 
         private void btnFileTestTxt_Click(object sender, EventArgs e)
         {
             string str;
-            bool rtn = clsUtil2.FileDialogRead(clsUtil2.E_FileFilter.text, out str);
+            clsUtil2.FileDialogRead(clsUtil2.E_FileFilter.text, out str);
             MessageBox.Show("file length:" + str.Length.ToString());
         }
 
